@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class PauseStoreButton : MonoBehaviour {
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+    }
+
+    // Called By Tap  Event
+    void OnMouseDown()
+    {
+        // Tap handler that needs a collider. It opens the store from pause.
+        UIManager.instance.OnPauseStoreButtonClicked();  
+    }
+}

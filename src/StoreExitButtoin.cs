@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class StoreExitButtoin : MonoBehaviour
+{
+
+    // Use this for initialization
+    void Start()
+    {
+    }
+    
+    // Update is called once per frame
+    void Update()
+    {
+    }
+    
+    // Called By Tap  Event
+    void OnMouseDown()
+    {
+        // Tap handler that needs a collider. It closes the store through UIManager.
+        UIManager.instance.OnStoreExitButtonClicked();
+    }
+}
