@@ -27,6 +27,7 @@ public class UIManager : MonoBehaviour
     {
         if (Input.GetKeyDown(KeyCode.Escape))
         {
+            CheckBackButton();
         }
 
     }
