@@ -46,6 +46,11 @@ public class Level : MonoBehaviour {
 	}
 
 	private void DetectTouch () {
+		if(Input.GetMouseButtonDown(0)) {
+			GetStartPosition();
+		} else if(Input.GetMouseButton(0)) {
+			CheckForBallswipe();
+		}
 	}
 
 	private void GetStartPosition() {
