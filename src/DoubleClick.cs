@@ -17,7 +17,16 @@ public class DoubleClick : MonoBehaviour
 	}
 	
 	void Update () {
-		
+		if (Input.GetMouseButtonDown(0) && !DetectTouchObject()) {
+			CheckDoubleClick();
+		}
+		if (GameManager.instance.isDoubleclick) {
+			if (GameManager.instance.isZoomIn) {
+				DoZoomIn();
+			} else {
+				DoZoomOut();
+			}
+		}
 	}
 
 	private bool DetectTouchObject () {
