@@ -97,6 +97,15 @@ namespace Player
             return root;
         }
 
+        static Camera MainCamera()
+        {
+            var camera = Make("Main Camera", tag: "MainCamera");
+            camera.transform.position = new Vector3(0, 0.6f, -10);
+            var cam = camera.AddComponent<Camera>();
+            cam.orthographicSize = 5;
+            return cam;
+        }
+
         // ---------------------------------------------------------------------------------------
         // The game's scene
 
@@ -105,11 +114,8 @@ namespace Player
             sprites.Clear();
             Prefabs.Clear();
 
-            var mainCamera = Make("Main Camera", tag: "MainCamera");
-            mainCamera.transform.position = new Vector3(0, 0.6f, -10);
-            var cam = mainCamera.AddComponent<Camera>();
-            cam.orthographicSize = 5;
-            var pinch = mainCamera.AddComponent<MyPinchZoom>();
+            var cam = MainCamera();
+            var pinch = cam.gameObject.AddComponent<MyPinchZoom>();
 
             var uiCameraObject = Make("UI Camera");
             var uiCamera = uiCameraObject.AddComponent<Camera>();
@@ -560,9 +566,7 @@ namespace Player
         {
             sprites.Clear();
             Prefabs.Clear();
-            var camera = Make("Main Camera", tag: "MainCamera");
-            camera.transform.position = new Vector3(0, 0.6f, -10);
-            camera.AddComponent<Camera>().orthographicSize = 5;
+            var camera = MainCamera().gameObject;
             var mouse = camera.AddComponent<MySwipeDetector>();
             mouse.minSwipeDistX = mouse.minSwipeDistY = 1;
             var touch = camera.AddComponent<SwipeDetector>();
