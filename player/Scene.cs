@@ -457,7 +457,8 @@ namespace Player
             Sprite(panel, kind);
             panel.AddComponent<Animator>();
             panel.AddComponent<Rigidbody2D>().isKinematic = true;
-            panel.AddComponent<PanelObject>();
+            // A power-up's panel takes the place of one already counted, so it adds no ball.
+            if (kind != "EarthQuake" && kind != "BlackHole" && kind != "LightBall") panel.AddComponent<PanelObject>();
             panel.AddComponent<NormalBallAnimation>();
             return panel;
         }
@@ -501,7 +502,7 @@ namespace Player
             var blocks = Make("Blocks", side);
             var kinds = chapterBlocks[chapter - 1];
             for (int k = 0; k < kinds.Length; k++)
-                MakeBlock(kinds[k], blocks, sign * BlockX, kinds.Length > 3 ? 2.2f + k * 0.8f : BlockY + k * BlockStep);
+                MakeBlock(kinds[k], blocks, sign * BlockX, kinds.Length > 3 ? 2.2f + k * 0.7f : BlockY + k * BlockStep);
             return side;
         }
 
