@@ -295,6 +295,7 @@ namespace Player
                 case SpriteRenderer s: return (s.enabled ? " enabled" : " disabled") + ", sprite " + (s.sprite ? s.sprite.name : "none") + ", order " + s.sortingOrder;
                 case UI2DSprite u: return on + ", sprite " + (u.sprite2D ? u.sprite2D.name : "none");
                 case Rigidbody2D r: return ", velocity " + (Vector3)r.velocity + (r.isKinematic ? ", kinematic" : "");
+                case LineRenderer l: return ", points " + string.Join(" ", l.positions);
                 case Camera cam: return on + ", size " + cam.orthographicSize + ", rect " + cam.rect;
                 case Collider2D col: return (col.enabled ? " enabled" : " disabled") + (col.isTrigger ? ", trigger" : "");
                 case AudioSource a: return a.isPlaying ? ", playing" : ", stopped";

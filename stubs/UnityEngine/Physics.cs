@@ -148,7 +148,7 @@ namespace UnityEngine
             List<Collider2D> cols = Colliders();
             var bodies = cols.ConvertAll(c => c.Body());
             var now = new HashSet<(long, long)>();
-            var begun = new List<(Collider2D, Collider2D)>();
+            var begun = new List<(Collider2D, Collider2D, bool)>();   // with the trigger state the step saw
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
@@ -158,13 +158,13 @@ namespace UnityEngine
                     var key = Key(cols[i], cols[j]);
                     if (!moves || ignored.Contains(key) || !Overlap(cols[i], cols[j])) continue;
                     now.Add(key);
-                    if (!touching.Contains(key)) begun.Add((cols[i], cols[j]));
+                    if (!touching.Contains(key)) begun.Add((cols[i], cols[j], cols[i].isTrigger || cols[j].isTrigger));
                 }
             touching = now;
 
-            foreach (var (a, b) in begun)
+            foreach (var (a, b, trigger) in begun)
             {
-                if (a.isTrigger || b.isTrigger)
+                if (trigger)
                 {
                     Engine.SendAll(a.gameObject, "OnTriggerEnter2D", b);
                     Engine.SendAll(b.gameObject, "OnTriggerEnter2D", a);
