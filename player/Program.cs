@@ -77,11 +77,7 @@ namespace Player
             Input.SetTouches(touches.ToArray());
             // The cannon's fire animation ends in an event that calls GenerateBall.
             if (Time.timeScale > 0 && canonAnimator && canonAnimator.GetBool("isFire"))
-                Engine.Post(() =>
-                {
-                    try { canon.GenerateBall(); }
-                    catch (Exception e) { Write("Exception: Canon.GenerateBall: " + e.GetType().Name + ": " + e.Message); }
-                });
+                Engine.Post(canon.GenerateBall);
             Engine.Step();
             frame++;
             for (int i = touches.Count - 1; i >= 0; i--)
@@ -133,11 +129,11 @@ namespace Player
             {
                 switch (words[0])
                 {
-                    case "tap": Tap(rest); break;
+                    case "tap": Drag(rest, 0, 0); break;
                     case "click": Click(rest); break;
                     case "drag":
                         int cut = rest.LastIndexOf(' ');
-                        Drag(rest.Substring(0, cut), Num(rest.Substring(cut + 1)));
+                        Drag(rest.Substring(0, cut), Num(rest.Substring(cut + 1)), 5);
                         break;
                     case "press": mouse = ToScreen(Num(words[1]), Num(words[2])); held = true; Frame(); break;
                     case "move": mouse = ToScreen(Num(words[1]), Num(words[2])); Frame(); break;
@@ -181,20 +177,8 @@ namespace Player
             return go;
         }
 
-        void Tap(string path)
-        {
-            var go = Target(path);
-            if (go == null) return;
-            mouse = ToScreen(go.transform.position.x, go.transform.position.y);
-            held = true;
-            Engine.MouseTarget = go;
-            Frame();
-            held = false;
-            Frame();
-            Engine.MouseTarget = null;
-        }
-
-        void Drag(string path, float dx)
+        /// <summary>Mouse down on the object, moved dx over the given frames, up: a tap when none.</summary>
+        void Drag(string path, float dx, int frames)
         {
             var go = Target(path);
             if (go == null) return;
@@ -203,9 +187,9 @@ namespace Player
             held = true;
             Engine.MouseTarget = go;
             Frame();
-            for (int i = 1; i <= 5; i++)
+            for (int i = 1; i <= frames; i++)
             {
-                mouse = ToScreen(from.x + dx * i / 5, from.y);
+                mouse = ToScreen(from.x + dx * i / frames, from.y);
                 Frame();
             }
             held = false;
@@ -223,9 +207,7 @@ namespace Player
                 if (!go || !go.activeInHierarchy) return;
                 if (go.GetComponent<LevelBall>()) go.GetComponent<LevelBall>().OnClick11();
                 else if (go.GetComponent<LevelSelectBackButton>()) go.GetComponent<LevelSelectBackButton>().SetBackButton();
-                else
-                    foreach (var behaviour in go.GetComponents<MonoBehaviour>())
-                        behaviour.GetType().GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(behaviour, null);
+                else Engine.SendMessage(go, "OnClick");
             });
             Frame();
         }
@@ -297,7 +279,7 @@ namespace Player
                 case Rigidbody2D r: return ", velocity " + (Vector3)r.velocity + (r.isKinematic ? ", kinematic" : "");
                 case LineRenderer l: return ", points " + string.Join(" ", l.positions);
                 case Camera cam: return on + ", size " + cam.orthographicSize + ", rect " + cam.rect;
-                case Collider2D col: return (col.enabled ? " enabled" : " disabled") + (col.isTrigger ? ", trigger" : "");
+                case Collider2D col: return on + (col.isTrigger ? ", trigger" : "");
                 case AudioSource a: return a.isPlaying ? ", playing" : ", stopped";
                 case UIStretch st: return on + ", relative size " + st.relativeSize;
                 default: return on;

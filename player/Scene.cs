@@ -49,10 +49,10 @@ namespace Player
         public const float BlockX = 3f, BlockY = 2.6f, BlockStep = 1f;
         public const int LevelBalls = 5, BossLevelBalls = 13;
 
-        static Sprite Spr(string name)
+        static Sprite Spr(string name, float width = 1, float height = 1)
         {
             if (!sprites.TryGetValue(name, out Sprite s))
-                sprites[name] = s = new Sprite(name, 1, 1);
+                sprites[name] = s = new Sprite(name, width, height);
             return s;
         }
 
@@ -73,19 +73,15 @@ namespace Player
             return go;
         }
 
-        static SpriteRenderer Sprite(GameObject go, string sprite)
+        static SpriteRenderer Sprite(GameObject go, string sprite, float width = 1, float height = 1)
         {
             var sr = go.AddComponent<SpriteRenderer>();
-            sr.sprite = Spr(sprite);
+            sr.sprite = Spr(sprite, width, height);
             return sr;
         }
 
-        static tk2dTextMesh Text(string name, GameObject parent, float x = 0, float y = 0)
-        {
-            return Make(name, parent, x, y).AddComponent<tk2dTextMesh>();
-        }
-
-        static T Button<T>(string name, GameObject parent, float x = 0, float y = 0) where T : Component
+        /// <summary>An object holding one component of its own: a button, a text.</summary>
+        static T Make<T>(string name, GameObject parent, float x = 0, float y = 0) where T : Component
         {
             return Make(name, parent, x, y).AddComponent<T>();
         }
@@ -143,15 +139,15 @@ namespace Player
             var uiRoot = Make("UI Root", active: false);
 
             var menu = Make("Menu");
-            var start = Button<MenuStartButton>("Start", menu, 0, -1);
+            var start = Make<MenuStartButton>("Start", menu, 0, -1);
             start.gameObject.AddComponent<StartButtonClick>();
             start.uiroot = uiRoot;
-            Button<MenuStoreButton>("Store", menu, 4, -3);
+            Make<MenuStoreButton>("Store", menu, 4, -3);
             var sound = Make("Sound", menu, -6, -3);
             Sprite(sound, "soundOff");
             sound.AddComponent<SoundSprite>().sounds = new[] { Spr("soundOff"), Spr("soundOn") };
             var menuBackground = Make("Background", menu);
-            Sprite(menuBackground, "menuBackground").sprite = new Sprite("menuBackground", 20.48f, 15.36f);
+            Sprite(menuBackground, "menuBackground", 20.48f, 15.36f);
             menuBackground.AddComponent<BgStretcher>();
             start.menuBackGround = menuBackground;
             var cloud = Make("Cloud", menu, -4, 4);
@@ -160,17 +156,17 @@ namespace Player
 
             var playBall = Make("PlayBall", active: false);
             playBall.AddComponent<PlayBallScene>();
-            Button<PlayBallStartButton>("Start", playBall, 0, -1);
+            Make<PlayBallStartButton>("Start", playBall, 0, -1);
 
             var chapterSelect = Make("ChapterSelect", active: false);
             var chapterScene = chapterSelect.AddComponent<ChapterSelectScene>();
             chapterScene.highScoreTexts = new tk2dTextMesh[6];
             for (int i = 0; i < 6; i++)
-                chapterScene.highScoreTexts[i] = Text("HighScore" + (i + 1), chapterSelect, -7 + i * 2.8f, 4.5f);
-            Button<ChapterSelectBckButton>("Back", chapterSelect, -7.5f, -3.8f);
-            var next = Button<ChapterNextButton>("Next", chapterSelect, 7.5f, 0);
-            var previous = Button<ChapterPreviousButton>("Previous", chapterSelect, -7.5f, 0);
-            Button<TutorialButton>("Tutorial", chapterSelect, 7.5f, -3.8f).isChapterSelectScene = true;
+                chapterScene.highScoreTexts[i] = Make<tk2dTextMesh>("HighScore" + (i + 1), chapterSelect, -7 + i * 2.8f, 4.5f);
+            Make<ChapterSelectBckButton>("Back", chapterSelect, -7.5f, -3.8f);
+            var next = Make<ChapterNextButton>("Next", chapterSelect, 7.5f, 0);
+            var previous = Make<ChapterPreviousButton>("Previous", chapterSelect, -7.5f, 0);
+            Make<TutorialButton>("Tutorial", chapterSelect, 7.5f, -3.8f).isChapterSelectScene = true;
             var board = Make("Board", chapterSelect);
             var boardScroll = board.AddComponent<MyScrollView>();
             boardScroll.minX = Constants.CHAPTER_SELECT_X_LIMIT;
@@ -195,14 +191,14 @@ namespace Player
             var levelSelect = Make("LevelSelect", active: false);
             var select = levelSelect.AddComponent<LevelSelect>();
             var selectScene = levelSelect.AddComponent<LevelSelectScene>();
-            Button<LevelSelectBackButton>("Back", levelSelect, -7.5f, -3.8f);
+            Make<LevelSelectBackButton>("Back", levelSelect, -7.5f, -3.8f);
             var levelBackgrounds = new GameObject[6];
             for (int c = 0; c < 6; c++)
             {
                 levelBackgrounds[c] = Make("Background" + (c + 1), levelSelect, active: false);
                 Sprite(levelBackgrounds[c], "levelSelectBackground" + (c + 1));
             }
-            var stand = Make("Stand", levelSelect, 0, -4).AddComponent<UI2DSprite>();
+            var stand = Make<UI2DSprite>("Stand", levelSelect, 0, -4);
             var scrollView = Make("Scroll View", uiRoot);
             var scroll = scrollView.AddComponent<UIScrollView>();
             var stretch = scrollView.AddComponent<UIStretch>();
@@ -241,7 +237,7 @@ namespace Player
             inst.nextButton.gameObject.AddComponent<IntroNExt>().inst = inst;
             inst.previousButton = Sprite(Make("Previous", instruction, -7.5f, 0), "previousDisabled");
             inst.previousButton.gameObject.AddComponent<IntroPrevious>().inst = inst;
-            Button<TutorialExitButton>("Exit", instruction, 7.5f, 4);
+            Make<TutorialExitButton>("Exit", instruction, 7.5f, 4);
             inst.previousEnabled = Spr("previousEnabled");
             inst.previousDisabled = Spr("previousDisabled");
             inst.nextEnabled = Spr("nextEnabled");
@@ -256,22 +252,22 @@ namespace Player
             itemScroll.maxX = 0;
             for (int i = 0; i < powerUps.Length; i++)
             {
-                var iap = Button<IAPBall>(powerUps[i], items, -4 + i * 4, 0);
+                var iap = Make<IAPBall>(powerUps[i], items, -4 + i * 4, 0);
                 iap.ballName = powerUps[i];
                 iap.totalBalls = 5;
             }
-            Button<StoreExitButtoin>("Exit", store, 7.5f, 4);
-            Button<TutorialButton>("Tutorial", store, 7.5f, -3.8f).isStoreScene = true;
+            Make<StoreExitButtoin>("Exit", store, 7.5f, 4);
+            Make<TutorialButton>("Tutorial", store, 7.5f, -3.8f).isStoreScene = true;
             inst.storeItems = items;
 
             var game = BuildGameScreen(gm, lm, ui);
             storeScene.pauseButton = game;
 
             var pause = Make("Pause", active: false);
-            Button<PauseResumeButton>("Resume", pause, 0, 1);
-            Button<PauseRetryButton>("Retry", pause, 0, 0);
-            Button<PauseExitButton>("Exit", pause, 0, -1);
-            Button<PauseStoreButton>("Store", pause, 0, -2);
+            Make<PauseResumeButton>("Resume", pause, 0, 1);
+            Make<PauseRetryButton>("Retry", pause, 0, 0);
+            Make<PauseExitButton>("Exit", pause, 0, -1);
+            Make<PauseStoreButton>("Store", pause, 0, -2);
 
             var complete = Make("LevelComplete", active: false);
             var levelComplete = complete.AddComponent<Levelcomplete>();
@@ -282,14 +278,14 @@ namespace Player
                 levelComplete.stars[i] = Make("Star" + (i + 1), complete, -2 + i * 2, 2, active: false);
                 Sprite(levelComplete.stars[i], "star");
             }
-            Button<LevelCompleteContinueButton>("Continue", complete, 3, -2);
-            Button<LevelCompleteRetryButton>("Retry", complete, 0, -2);
-            Button<LevelCompleteExitButton>("Exit", complete, -3, -2);
+            Make<LevelCompleteContinueButton>("Continue", complete, 3, -2);
+            Make<LevelCompleteRetryButton>("Retry", complete, 0, -2);
+            Make<LevelCompleteExitButton>("Exit", complete, -3, -2);
 
             var fail = Make("LevelFail", active: false);
             fail.AddComponent<LevelFail>().gameScene = game;
-            Button<LevelFailRetryButton>("Retry", fail, 1.5f, -2);
-            Button<LevelFailExitButton>("Exit", fail, -1.5f, -2);
+            Make<LevelFailRetryButton>("Retry", fail, 1.5f, -2);
+            Make<LevelFailExitButton>("Exit", fail, -1.5f, -2);
 
             ui.GameScene = game;
             ui.MenuScene = menu;
@@ -336,20 +332,20 @@ namespace Player
             generator.canon = canonObject.transform;
             generator.baseBallPosition = Make("BallPosition", game, CanonPosition.x, CanonPosition.y).transform;
             generator.ReadyPosition = Make("ReadyPosition", game, CanonPosition.x, CanonPosition.y).transform;
-            generator.ballsLeftText = Text("BallsLeft", game, 7.5f, 4.8f);
-            generator.ballsLeftLabel = Text("BallsLeftLabel", game, 6, 4.8f);
-            gm.chapterScore = Text("Score", game, 0, 4.8f);
+            generator.ballsLeftText = Make<tk2dTextMesh>("BallsLeft", game, 7.5f, 4.8f);
+            generator.ballsLeftLabel = Make<tk2dTextMesh>("BallsLeftLabel", game, 6, 4.8f);
+            gm.chapterScore = Make<tk2dTextMesh>("Score", game, 0, 4.8f);
 
             var dugOutObject = Make("DugOut", game, 0, 7.5f);
             Sprite(dugOutObject, "dugOut");
             var dugOut = dugOutObject.AddComponent<DugOut>();
             ui.dugOut = dugOut;
-            dugOut.earthQuake = Text("EarthQuakeCount", dugOutObject, -3, -1);
-            dugOut.blackHole = Text("BlackHoleCount", dugOutObject, 0, -1);
-            dugOut.lightBall = Text("LightBallCount", dugOutObject, 3, -1);
+            dugOut.earthQuake = Make<tk2dTextMesh>("EarthQuakeCount", dugOutObject, -3, -1);
+            dugOut.blackHole = Make<tk2dTextMesh>("BlackHoleCount", dugOutObject, 0, -1);
+            dugOut.lightBall = Make<tk2dTextMesh>("LightBallCount", dugOutObject, 3, -1);
             for (int i = 0; i < powerUps.Length; i++)
             {
-                var ball = Button<DugOutBall>(powerUps[i], dugOutObject, -3 + i * 3, 0);
+                var ball = Make<DugOutBall>(powerUps[i], dugOutObject, -3 + i * 3, 0);
                 ball.ballName = powerUps[i];
                 ball.dugOut = dugOut;
             }
@@ -362,7 +358,7 @@ namespace Player
             ropes.ropePrefab = Prefab(rope);
             ropes.c = canon;
 
-            Button<RestartButton>("Restart", game, 7.5f, 3.5f);
+            Make<RestartButton>("Restart", game, 7.5f, 3.5f);
             gm.lampScreen = Make("Lamp", game, active: false);
             Sprite(gm.lampScreen, "lamp");
             gm.darkNight = Make("DarkNight", game, active: false);
@@ -526,7 +522,7 @@ namespace Player
                 Make("Slot" + (i + 1), panel, -8.3f + i * 0.55f, -4f);
 
             var background = Make("Background", root);
-            Sprite(background, "levelBackground" + chapter).sprite = new Sprite("levelBackground" + chapter, 20.48f, 15.36f);
+            Sprite(background, "levelBackground" + chapter, 20.48f, 15.36f);
             background.AddComponent<LevelStretcher>();
 
             if (!boss)

@@ -87,6 +87,9 @@ namespace UnityEngine
 
         public static IEnumerable<GameObject> SceneObjects => objects.FindAll(InScene);
 
+        /// <summary>The named message to every behaviour on the object (the player's NGUI click).</summary>
+        public static void SendMessage(GameObject go, string message) => SendAll(go, message);
+
         /// <summary>One frame of 0.02 s × Time.timeScale.</summary>
         public static void Step()
         {
