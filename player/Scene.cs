@@ -354,7 +354,7 @@ namespace Player
             rope.AddComponent<LineRenderer>();
             rope.AddComponent<BoxCollider2D>().size = new Vector2(2, 0.3f);
             rope.AddComponent<Rope>();
-            var ropes = Make("Ropes", game).AddComponent<RopeSystem>();
+            var ropes = Make<RopeSystem>("Ropes", game);
             ropes.ropePrefab = Prefab(rope);
             ropes.c = canon;
 
@@ -570,13 +570,13 @@ namespace Player
             touch.minSwipeDistX = touch.minSwipeDistY = 50;
             camera.AddComponent<SwipeScript>();
 
-            Make("Managers").AddComponent<GameManager>();
+            Make<GameManager>("Managers", null);
 
             var glass = Make("GlassBlock");
             MakeBlock("Glass", Make("Blocks", glass), 0, 0);
             var pinHolder = Make("PinHolder");
             MakePin("Pin", pinHolder, 0, 0);
-            var xml = Make("XMLParsing").AddComponent<XMLParsing>();
+            var xml = Make<XMLParsing>("XMLParsing", null);
             xml.glass = Prefab(glass);
             xml.pin = Prefab(pinHolder);
         }
