@@ -88,6 +88,8 @@ public class UIManager : MonoBehaviour
     public void OnRestartButtonClicked()
     {
 			PlayButtonClickSound ();
+        if (GameManager.instance.lastBaseBall)
+            GameManager.instance.lastBaseBall.SetActive(false);
         ResetGameManagerValues();
         DeActiveAll();
         GameScene.SetActive(true);

@@ -259,17 +259,22 @@ public class GameTests
     }
 
     [Fact]
-    public void J21_Restart_ResetsTheLevelAndHidesItsButton()
+    public void J21_Restart_WithABallInFlight_ReloadsOnceAndTheLevelEndsWithItsBalls()
     {
         var p = Open();
         Fire(p, AtLeftPin);
         Assert.Equal((4, 1), (GM.totalBalls, GM.totalPins));
-        var o = p.Run("tap Game/Restart");
+        p.Run("press " + Away, "release", "wait 0.5");               // a ball in flight
+        var o = p.Run("tap Game/Restart", "wait 2");
         Assert.Equal("screens: Game", p.Screens);
         Assert.Contains("sound button_click", o);
+        Assert.Single(o, l => l == "sound canon_reload");
         Assert.False(p.Find("Game/Restart").activeSelf);
         Assert.Equal((5, 2), (GM.totalBalls, GM.totalPins));
         Assert.True(p.Get<SpriteRenderer>("Level1(Clone)/Left/Pin").enabled);
+        Loaded(p);
+        for (int i = 0; i < 5; i++) Fire(p, Away);
+        Until(p, () => p.Screens == "screens: Game LevelFail");
     }
 
     [Fact]
