@@ -75,8 +75,9 @@ namespace Player
         {
             Input.SetMouse(mouse, held);
             Input.SetTouches(touches.ToArray());
-            // The cannon's fire animation ends in an event that calls GenerateBall.
-            if (Time.timeScale > 0 && canonAnimator && canonAnimator.GetBool("isFire"))
+            // The cannon's running fire animation ends in an event that calls GenerateBall.
+            if (Time.timeScale > 0 && canonAnimator && canonAnimator.enabled && canonAnimator.gameObject.activeInHierarchy
+                && canonAnimator.GetBool("isFire"))
                 Engine.Post(canon.GenerateBall);
             Engine.Step();
             frame++;

@@ -131,7 +131,12 @@ namespace Player
             managers.AddComponent<IAPManager>();
             foreach (var field in typeof(AudioManager).GetFields())
                 if (field.FieldType == typeof(AudioSource))
-                    field.SetValue(audio, Make(field.Name, managers).AddComponent<AudioSource>());
+                {
+                    var source = Make(field.Name, managers).AddComponent<AudioSource>();
+                    source.clip = new AudioClip(1);   // a plain second; the music loops
+                    source.loop = field.Name.EndsWith("bgSound");
+                    field.SetValue(audio, source);
+                }
             gm.magmaNormalSprite = Spr("magma");
             gm.magmaBrokenSprite = Spr("magmaBroken");
 

@@ -142,6 +142,9 @@ public class GameTests
         Assert.Equal("2400", p.Text("Game/Score"));                   // glass: 400
         Assert.Contains("sound glass_crack", p.Session.Output);
         Assert.True(p.Get<Glass>("Level1(Clone)/Right/Blocks/GlassBody/Glass").isDead);
+        Until(p, () => !GM.isBallGenerated, 8);
+        p.Run("press -6 -1", "release", "wait 0.5");                 // the left glass: the crack, a second on, is heard again
+        Assert.Equal(("2800", 2), (p.Text("Game/Score"), p.Session.Output.Count(l => l == "sound glass_crack")));
     }
 
     [Fact]
@@ -230,8 +233,11 @@ public class GameTests
         Assert.Equal(("screens: Game", 1f), (p.Screens, Time.timeScale));
         Loaded(p);
         Assert.Equal((5, 2), (GM.totalBalls, GM.totalPins));
-        p.Run("press " + PauseButton, "release", "tap Pause/Exit");
+        var exit = p.Run("press " + PauseButton, "release", "tap Pause/Exit", "wait 1");   // the release readied the loaded ball's shot
         Assert.Equal(("screens: LevelSelect", 1f), (p.Screens, Time.timeScale));
+        exit = exit.Concat(p.Run("click UI Root/Scroll View/iPhone Grid/1", "wait 2")).ToArray();
+        Assert.DoesNotContain(exit, l => l.StartsWith("Exception"));
+        Assert.Equal(5, GM.totalBalls);                               // the new level fires only on a release
     }
 
     [Fact]

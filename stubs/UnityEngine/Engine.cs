@@ -21,7 +21,7 @@ namespace UnityEngine
         internal static readonly List<GameObject> objects = new List<GameObject>();   // creation order
         internal static bool loaded;
         internal static double time;      // scaled seconds, kept as double so long runs stay exact
-        static int frame;
+        internal static int frame;
         static List<Action> posted = new List<Action>();
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Invocation> invokes = new List<Invocation>();
@@ -244,6 +244,7 @@ namespace UnityEngine
 
         internal static object Send(Component c, string message, object arg = null)
         {
+            if (c is Animator a && message == "OnDisable") a.trueBools.Clear();   // back to its defaults
             if (!(c is MonoBehaviour b)) return null;
             MethodInfo m = FindMethod(b.GetType(), message);
             return m == null ? null : Call(b, m, arg);

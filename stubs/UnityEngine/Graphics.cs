@@ -89,10 +89,10 @@ namespace UnityEngine
         public Bounds bounds { get; }
     }
 
-    /// <summary>Keeps bool parameters only; there are no clips.</summary>
+    /// <summary>Keeps bool parameters only, until disabled; there are no clips.</summary>
     public sealed class Animator : Behaviour
     {
-        List<string> trueBools = new List<string>();
+        internal readonly List<string> trueBools = new List<string>();
 
         public void SetBool(string name, bool value)
         {

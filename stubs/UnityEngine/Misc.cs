@@ -26,19 +26,36 @@ namespace UnityEngine
         public static bool HasFloat(string key) => floats.ContainsKey(key);
     }
 
+    /// <summary>A clip of a plain length, with no samples.</summary>
+    public sealed class AudioClip : Object
+    {
+        public AudioClip(float length) { this.length = length; }
+
+        public float length { get; }
+    }
+
     public sealed class AudioSource : Behaviour
     {
-        public bool isPlaying { get; private set; }
+        bool played;
+        int playedFrame;
+
+        public AudioClip clip;
+        public bool loop;
+
+        /// <summary>Until Stop or Pause; a clip that does not loop also ends once its length has played, in
+        /// unscaled time, as audio ignores Time.timeScale.</summary>
+        public bool isPlaying => played && (loop || (Engine.frame - playedFrame) * Engine.FrameTime < clip.length - 1e-4f);
 
         /// <summary>Writes "sound &lt;object name&gt;" to the output.</summary>
         public void Play()
         {
-            isPlaying = true;
+            played = true;
+            playedFrame = Engine.frame;
             Engine.Output("sound " + name);
         }
 
-        public void Stop() => isPlaying = false;
-        public void Pause() => isPlaying = false;
+        public void Stop() => played = false;
+        public void Pause() => played = false;
     }
 
     public static class Debug
@@ -67,9 +84,9 @@ namespace UnityEngine
     {
         static string dataFolder;
 
-        /// <summary>A fresh folder of this process's own.</summary>
+        /// <summary>A folder of this process's own, named but not made.</summary>
         public static string persistentDataPath =>
-            dataFolder ??= Directory.CreateTempSubdirectory("player-data-").FullName;
+            dataFolder ??= Path.Combine(Path.GetTempPath(), "player-data-" + Environment.ProcessId);
 
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
