@@ -169,18 +169,21 @@ namespace Player
             for (int i = 0; i < 6; i++)
                 chapterScene.highScoreTexts[i] = Make<tk2dTextMesh>("HighScore" + (i + 1), chapterSelect, -7 + i * 2.8f, 4.5f);
             Make<ChapterSelectBckButton>("Back", chapterSelect, -7.5f, -3.8f);
-            var next = Make<ChapterNextButton>("Next", chapterSelect, 7.5f, 0);
-            var previous = Make<ChapterPreviousButton>("Previous", chapterSelect, -7.5f, 0);
-            Make<TutorialButton>("Tutorial", chapterSelect, 7.5f, -3.8f).isChapterSelectScene = true;
+            // The drag pager comes before the buttons, so on leaving their save of the shown page is the one kept;
+            // the buttons tween its child, which the pager's easing leaves alone.
             var board = Make("Board", chapterSelect);
             var boardScroll = board.AddComponent<MyScrollView>();
             boardScroll.minX = Constants.CHAPTER_SELECT_X_LIMIT;
             boardScroll.maxX = 0;
             boardScroll.isChapterSelectScene = true;
-            next.chapterSelectPanel = previous.chapterSelectPanel = board;
+            var chapters = Make("Chapters", board);
+            var next = Make<ChapterNextButton>("Next", chapterSelect, 7.5f, 0);
+            var previous = Make<ChapterPreviousButton>("Previous", chapterSelect, -7.5f, 0);
+            Make<TutorialButton>("Tutorial", chapterSelect, 7.5f, -3.8f).isChapterSelectScene = true;
+            next.chapterSelectPanel = previous.chapterSelectPanel = chapters;
             for (int c = 1; c <= 6; c++)
             {
-                var chapter = Make("Chapter" + c, board, (c - 1) * 13, 0);
+                var chapter = Make("Chapter" + c, chapters, (c - 1) * 13, 0);
                 Sprite(chapter, "chapter" + c);
                 var stars = Make("stars", chapter, 0, -2.5f);
                 for (int s = 1; s <= 15; s++)
@@ -247,7 +250,7 @@ namespace Player
             inst.previousDisabled = Spr("previousDisabled");
             inst.nextEnabled = Spr("nextEnabled");
             inst.nextDisabled = Spr("nextDisabled");
-            inst.chapterBorad = board;
+            inst.chapterBorad = chapters;
 
             var store = Make("Store", active: false);
             var storeScene = store.AddComponent<StoreScene>();

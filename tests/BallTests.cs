@@ -333,7 +333,7 @@ public class BallTests
         var p = new Play();
         PlayerPrefs.SetInt("Chpater" + chapter, 1);
         if (level > 1) PlayerPrefs.SetInt($"{chapter}{level}", 1);
-        p.Run("tap Menu/Start", "tap PlayBall/Start", $"tap ChapterSelect/Board/Chapter{chapter}/{chapter}", "wait 1",
+        p.Run("tap Menu/Start", "tap PlayBall/Start", $"tap ChapterSelect/Board/Chapters/Chapter{chapter}/{chapter}", "wait 1",
             $"click UI Root/Scroll View/iPhone Grid/{level}", "wait 1.5");
         Assert.Equal("screens: Game", p.Screens);
         return p;

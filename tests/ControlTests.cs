@@ -10,7 +10,7 @@ public class ControlTests
     static Play InLevel(string then = "wait 1.5")
     {
         var p = new Play();
-        p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapter1/1", "wait 1",
+        p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1",
             "click UI Root/Scroll View/iPhone Grid/1");
         BaseBallGenerator.instance.baseBalls[0] = Player.Scene.Prefabs["NormalBall"];
         p.Run(then);
@@ -146,7 +146,7 @@ public class ControlTests
         Assert.Equal(0.6f, ui.rect.height, 4);
         Assert.Equal(0.6f, ui.orthographicSize, 4);
 
-        p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapter1/1", "wait 1.9");
+        p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1.9");
         var anchor = p.Get<UIAnchor>("UI Root/Scroll View/iPhone Grid");
         Assert.True(anchor.enabled);
         p.Run("wait 0.2");

@@ -33,7 +33,7 @@ public class GameTests
         if (chapter > 1) PlayerPrefs.SetInt("Chpater" + chapter, 1);
         if (chapter > 1) PlayerPrefs.SetFloat("ChapterPosition", -13 * (chapter - 1));
         if (level > 1) PlayerPrefs.SetInt($"{chapter}{level}", 1);
-        p.Run("tap Menu/Start", "tap PlayBall/Start", $"tap ChapterSelect/Board/Chapter{chapter}/{chapter}", "wait 1",
+        p.Run("tap Menu/Start", "tap PlayBall/Start", $"tap ChapterSelect/Board/Chapters/Chapter{chapter}/{chapter}", "wait 1",
             $"click UI Root/Scroll View/iPhone Grid/{level}");
         Loaded(p);
         return p;
@@ -89,7 +89,7 @@ public class GameTests
     public void J10_PlayLevel_LoadsReloadsTurnsTheCannonAndFiresAlongIt()
     {
         var p = new Play();
-        p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapter1/1", "wait 1",
+        p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1",
             "click UI Root/Scroll View/iPhone Grid/1");
         Assert.Equal("screens: Game", p.Screens);
         Assert.True(p.Find("Game/Background1").activeSelf);
@@ -204,8 +204,8 @@ public class GameTests
         Assert.Equal("screens: ChapterSelect", p.Screens);
         Assert.Equal((1, 2), (PlayerPrefs.GetInt("Chpater2"), PlayerPrefs.GetInt("CurrentChapter")));
         Assert.Equal(-13f, PlayerPrefs.GetFloat("ChapterPosition"));
-        Assert.Equal(-13f, p.Find("ChapterSelect/Board").transform.position.x);
-        Assert.True(p.Find("ChapterSelect/Board/Chapter2/2").activeSelf);
+        Assert.Equal(-13f, p.Find("ChapterSelect/Board/Chapters").transform.position.x);
+        Assert.True(p.Find("ChapterSelect/Board/Chapters/Chapter2/2").activeSelf);
     }
 
     [Fact]
@@ -246,7 +246,7 @@ public class GameTests
         var p = new Play();
         p.Run("tap Menu/Store", "tap Store/Items/EarthQuakeBall");
         GoogleIABManager.purchaseSucceeded(new GooglePurchase { productId = GM.GameName + ".earthquakeballsx5" });
-        p.Run("tap Store/Exit", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapter1/1", "wait 1",
+        p.Run("tap Store/Exit", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1",
             "click UI Root/Scroll View/iPhone Grid/1");
         Loaded(p);
         var tray = p.Find("Game/DugOut").transform;

@@ -4,7 +4,7 @@ using Xunit;
 public class MenuTests
 {
     static readonly string[] ToChapters = { "tap Menu/Start", "tap PlayBall/Start" };
-    const string Board = "ChapterSelect/Board", Grid = "UI Root/Scroll View/iPhone Grid/";
+    const string Chapters = "ChapterSelect/Board/Chapters", Grid = "UI Root/Scroll View/iPhone Grid/";
 
     static float X(Play p, string path) => p.Find(path).transform.position.x;
     static string Sprite(Play p, string path) => p.Get<SpriteRenderer>(path).sprite.name;
@@ -60,33 +60,33 @@ public class MenuTests
         p.Run(ToChapters);
         Assert.Equal("12000", p.Text("ChapterSelect/HighScore3"));
         Assert.Equal("0", p.Text("ChapterSelect/HighScore1"));
-        Assert.False(On(p, Board + "/Chapter1/Door"));
-        Assert.True(On(p, Board + "/Chapter1/1"));
-        Assert.True(On(p, Board + "/Chapter2/Door"));
-        Assert.False(On(p, Board + "/Chapter2/2"));
-        Assert.True(On(p, Board + "/Chapter1/stars/1"));
-        Assert.False(On(p, Board + "/Chapter1/stars/2"));
+        Assert.False(On(p, Chapters + "/Chapter1/Door"));
+        Assert.True(On(p, Chapters + "/Chapter1/1"));
+        Assert.True(On(p, Chapters + "/Chapter2/Door"));
+        Assert.False(On(p, Chapters + "/Chapter2/2"));
+        Assert.True(On(p, Chapters + "/Chapter1/stars/1"));
+        Assert.False(On(p, Chapters + "/Chapter1/stars/2"));
     }
 
     [Fact]
-    public void J5_ChapterPaging_TweenIgnoresTapsThenDragPagesAndPositionKept()
+    public void J5_ChapterPaging_ButtonPagesStay_TapsIgnoredInTheTween_DragPages_ShownPageKept()
     {
         var p = new Play();
         p.Run(ToChapters);
         p.Run("tap ChapterSelect/Next", "wait 0.26", "tap ChapterSelect/Next", "wait 0.16");
-        Assert.Equal(-11f, X(p, Board), 2);          // 0.5 s after the first tap
-        p.Run("wait 0.1");
-        Assert.True(X(p, Board) > -11.01f);           // no further: the second tap was ignored
+        Assert.Equal(-11f, X(p, Chapters), 2);       // 0.5 s after the first tap
         p.Run("wait 1");
-        float x = X(p, Board);
-        p.Run("tap ChapterSelect/Next");              // past 0.7 s: taps count again
-        Assert.True(X(p, Board) < x - 0.5f);
-        p.Run("wait 1", "drag ChapterSelect/Board -3", "wait 1");
-        Assert.Equal(-13f, X(p, Board), 2);
+        Assert.Equal(-11f, X(p, Chapters), 2);       // stays, and the second tap was ignored
+        p.Run("tap ChapterSelect/Previous", "wait 1");
+        Assert.Equal(0f, X(p, Chapters), 2);
+        p.Run("drag ChapterSelect/Board -3", "wait 1");
+        Assert.Equal(-13f, X(p, Chapters), 2);
+        p.Run("tap ChapterSelect/Next", "wait 1");
+        Assert.Equal(-24f, X(p, Chapters), 2);
         p.Run("tap ChapterSelect/Back");
-        Assert.Equal(-13f, PlayerPrefs.GetFloat("ChapterPosition"));
-        p.Run("tap PlayBall/Start");
-        Assert.Equal(-13f, X(p, Board), 2);
+        Assert.Equal(-24f, PlayerPrefs.GetFloat("ChapterPosition"));
+        p.Run("tap PlayBall/Start", "wait 1");
+        Assert.Equal(-24f, X(p, Chapters), 2);
     }
 
     [Fact]
@@ -96,7 +96,7 @@ public class MenuTests
         p.Run(ToChapters);
         p.Run("tap ChapterSelect/Back");
         Assert.Equal("screens: PlayBall", p.Screens);
-        p.Run("tap PlayBall/Start", "tap ChapterSelect/Board/Chapter1/1");
+        p.Run("tap PlayBall/Start", "tap ChapterSelect/Board/Chapters/Chapter1/1");
         Assert.Equal("screens: LevelSelect", p.Screens);
         Assert.Equal(1, PlayerPrefs.GetInt("CurrentChapter"));
         Assert.Equal(1, GameManager.instance.currentChapterId);
@@ -107,7 +107,7 @@ public class MenuTests
     {
         var p = new Play();
         p.Run(ToChapters);
-        p.Run("tap ChapterSelect/Board/Chapter1/1");
+        p.Run("tap ChapterSelect/Board/Chapters/Chapter1/1");
         Assert.True(On(p, "LevelSelect/Background1"));
         Assert.False(On(p, "LevelSelect/Background2"));
         Assert.True(On(p, "UI Root/Scroll View/iPhone Grid"));
@@ -119,7 +119,7 @@ public class MenuTests
         Assert.Equal("screens: LevelSelect", p.Screens);
         p.Run("click LevelSelect/Back");
         Assert.Equal("screens: ChapterSelect", p.Screens);
-        p.Run("tap ChapterSelect/Board/Chapter1/1", "wait 1", "click " + Grid + "2");
+        p.Run("tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1", "click " + Grid + "2");
         Assert.Equal("screens: LevelSelect", p.Screens);
         p.Run("click " + Grid + "1");
         Assert.Equal("screens: Game", p.Screens);
@@ -166,17 +166,17 @@ public class MenuTests
         var p = new Play();
         PlayerPrefs.SetInt("Chpater3", 2);
         p.Run(ToChapters);
-        Assert.True(On(p, Board + "/Chapter3/Door"));
-        Assert.False(p.Get<SpriteRenderer>(Board + "/Chapter2").enabled);
-        var lines = p.Run("tap ChapterSelect/Board/Chapter2/2");
+        Assert.True(On(p, Chapters + "/Chapter3/Door"));
+        Assert.False(p.Get<SpriteRenderer>(Chapters + "/Chapter2").enabled);
+        var lines = p.Run("tap ChapterSelect/Board/Chapters/Chapter2/2");
         Assert.Equal(new[] { "screens: ChapterSelect" }, lines);
         Assert.False(PlayerPrefs.HasKey("CurrentChapter"));
         p.Run("tap ChapterSelect/Back");
         PlayerPrefs.SetInt("Chpater2", 1);
         p.Run("tap PlayBall/Start");
-        Assert.False(On(p, Board + "/Chapter2/Door"));
-        Assert.True(p.Get<SpriteRenderer>(Board + "/Chapter2").enabled);
-        p.Run("tap ChapterSelect/Board/Chapter2/2");
+        Assert.False(On(p, Chapters + "/Chapter2/Door"));
+        Assert.True(p.Get<SpriteRenderer>(Chapters + "/Chapter2").enabled);
+        p.Run("tap ChapterSelect/Board/Chapters/Chapter2/2");
         Assert.Equal("screens: LevelSelect", p.Screens);
         Assert.Equal(2, PlayerPrefs.GetInt("CurrentChapter"));
     }
@@ -188,14 +188,14 @@ public class MenuTests
         PlayerPrefs.SetInt("12", 1);
         PlayerPrefs.SetInt("13", 2);
         p.Run(ToChapters);
-        Assert.False(On(p, Board + "/Chapter1/stars/2"));
-        Assert.True(On(p, Board + "/Chapter1/stars/3"));
+        Assert.False(On(p, Chapters + "/Chapter1/stars/2"));
+        Assert.True(On(p, Chapters + "/Chapter1/stars/3"));
         p.Run("tap ChapterSelect/Back");
         PlayerPrefs.SetInt("12", 2);
         PlayerPrefs.SetInt("13", 1);
         p.Run("tap PlayBall/Start");
-        Assert.True(On(p, Board + "/Chapter1/stars/2"));
-        Assert.False(On(p, Board + "/Chapter1/stars/3"));
+        Assert.True(On(p, Chapters + "/Chapter1/stars/2"));
+        Assert.False(On(p, Chapters + "/Chapter1/stars/3"));
     }
 
     [Fact]
@@ -206,7 +206,7 @@ public class MenuTests
         PlayerPrefs.SetInt("62", 2);
         PlayerPrefs.SetFloat("ChapterPosition", -65f);
         p.Run(ToChapters);
-        p.Run("tap ChapterSelect/Board/Chapter6/6");
+        p.Run("tap ChapterSelect/Board/Chapters/Chapter6/6");
         Assert.True(On(p, "LevelSelect/Background6"));
         Assert.True(On(p, Grid + "10"));
         Assert.False(On(p, Grid + "11"));
@@ -230,7 +230,7 @@ public class MenuTests
         Assert.Equal("intro4", Sprite(p, "Instruction/Picture"));
         AssertArrows(p, "previousEnabled", "nextDisabled");
         p.Run("tap Instruction/Exit", "drag ChapterSelect/Board -3", "tap ChapterSelect/Tutorial");
-        Assert.Equal(-65f, X(p, Board));
+        Assert.Equal(-65f, X(p, Chapters));
         Assert.Equal("bonus1", Sprite(p, "Instruction/Picture"));
         AssertArrows(p, "previousDisabled", "nextEnabled");
     }
@@ -256,14 +256,14 @@ public class MenuTests
         var p = new Play();
         p.Run(ToChapters);
         p.Run("tap ChapterSelect/Previous", "wait 0.46");
-        Assert.Equal(0f, X(p, Board), 2);
+        Assert.Equal(0f, X(p, Chapters), 2);
         p.Run("drag ChapterSelect/Board 3", "wait 1");
-        Assert.Equal(0f, X(p, Board), 2);
+        Assert.Equal(0f, X(p, Chapters), 2);
         for (int i = 0; i < 6; i++) p.Run("drag ChapterSelect/Board -3");
         p.Run("wait 2");
-        Assert.Equal(-65f, X(p, Board), 2);
+        Assert.Equal(-65f, X(p, Chapters), 2);
         p.Run("tap ChapterSelect/Next", "wait 0.46");
-        Assert.Equal(-65f, X(p, Board), 2);
+        Assert.Equal(-65f, X(p, Chapters), 2);
     }
 
     [Fact]
@@ -281,7 +281,7 @@ public class MenuTests
     {
         var p = new Play();
         p.Run(ToChapters);
-        p.Run("tap ChapterSelect/Board/Chapter1/1", "wait 1", "click " + Grid + "1", "press -7.3 4.3", "release", "tap Pause/Store");
+        p.Run("tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1", "click " + Grid + "1", "press -7.3 4.3", "release", "tap Pause/Store");
         Assert.Equal("screens: Store Game", p.Screens);
         p.Run("tap Store/Items/EarthQuakeBall");
         string game = GameManager.instance.GameName;
