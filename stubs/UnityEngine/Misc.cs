@@ -82,11 +82,8 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string dataFolder;
-
         /// <summary>A folder of this process's own, named but not made.</summary>
-        public static string persistentDataPath =>
-            dataFolder ??= Path.Combine(Path.GetTempPath(), "player-data-" + Environment.ProcessId);
+        public static string persistentDataPath => Path.Combine(Path.GetTempPath(), "player-data-" + Environment.ProcessId);
 
         public static string dataPath => AppContext.BaseDirectory.TrimEnd('/', '\\');
 
