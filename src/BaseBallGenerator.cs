@@ -166,7 +166,7 @@ public class BaseBallGenerator : MonoBehaviour {
 		{
 			SetLevelCompleteScene(); 
 		}
-		else if(GameManager.instance.totalPins != 0 && GameManager.instance.totalBalls == 0)
+		else if(GameManager.instance.totalPins > 0 && GameManager.instance.totalBalls == 0)
 		{
 			SetLevelFailScene();
 		}
@@ -394,7 +394,7 @@ public class BaseBallGenerator : MonoBehaviour {
 			
 			panelObjects[GameManager.instance.panelCounter].GetComponent<Animator>().enabled = false;
 			
-			canon.transform.eulerAngles									= Vector3.one;
+			canon.transform.eulerAngles									= Vector3.zero;
 			
 			canonObj.isBallFired										= false;
 

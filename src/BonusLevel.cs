@@ -16,6 +16,7 @@ public class BonusLevel : MonoBehaviour {
 	void OnEnable()
 	{
 		lightCounter = 0;
+		CancelInvoke("StartLight");
 		Invoke("StartLight",interval_time);
 	}
 

@@ -111,11 +111,13 @@ public class Bullet : BaseBallBase {
     //-----------------------------------------------------------------------------------------
     private IEnumerator DestryoyPin(GameObject pin) {
         yield return new WaitForSeconds(0.4f);
+        // A pin already hidden was counted when it fell.
+        bool isHidden = !pin.transform.GetComponent<BoxCollider2D>().enabled;
         // Pins are hidden and made non-solid rather than destroyed.
         pin.transform.GetComponent<SpriteRenderer>().renderer.enabled = false;
         pin.transform.GetComponent<BoxCollider2D>().enabled = false;
         // The pin counter only drops outside boss play.
-        if (!GameManager.instance.isBossGamePlay) {
+        if (!GameManager.instance.isBossGamePlay && !isHidden) {
             GameManager.instance.totalPins--;
         }
     }

@@ -37,8 +37,8 @@ public class DugOut : MonoBehaviour {
 			flag *= -1;
 			GameManager.instance.isDugoutClicked = true;
 			if(flag == -1) {
-				// isDugoutClicked is cleared 0.5 s after closing. After opening it stays true
-				// until the next close.
+				// isDugoutClicked is cleared 0.5 s after closing, unless the tray is open again by
+				// then. After opening it stays true until the next close.
 				StartCoroutine(SetValue());
 			}
 		}
@@ -46,7 +46,8 @@ public class DugOut : MonoBehaviour {
 
 	IEnumerator SetValue() {
 		yield return new WaitForSeconds(0.5f);
-		GameManager.instance.isDugoutClicked = false;
+		if(flag == -1)
+			GameManager.instance.isDugoutClicked = false;
 	}
 
 	internal void SetBallText() {

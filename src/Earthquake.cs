@@ -111,10 +111,12 @@ public class Earthquake : MonoBehaviour {
     private IEnumerator DestryoyPin(GameObject pin) {
         // Hides and disables each pin after 0.4 s instead of destroying it.
         yield return new WaitForSeconds(0.4f);
+        // A pin already hidden was counted when it fell.
+        bool isHidden = !pin.transform.GetComponent<BoxCollider2D>().enabled;
         pin.transform.GetComponent<SpriteRenderer>().renderer.enabled = false;
         pin.transform.GetComponent<BoxCollider2D>().enabled = false;
         // Pins are not counted down during boss play.
-        if (!GameManager.instance.isBossGamePlay) {
+        if (!GameManager.instance.isBossGamePlay && !isHidden) {
             GameManager.instance.totalPins--;
         }
     }

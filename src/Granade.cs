@@ -113,8 +113,7 @@ public class Granade : BaseBallBase {
         other.transform.GetComponent<BoxCollider2D>().enabled = false;
         // Unlike the other projectiles, this decrement also happens during boss play.
         GameManager.instance.totalPins--;
-        // Adds this grenade, not the pin, to levelPins.
-        GameManager.instance.levelPins.Add(gameObject);
+        GameManager.instance.levelPins.Add(other);
     }
 
     #endregion

@@ -49,11 +49,11 @@ public class Pin : MonoBehaviour
     {
         string layerHit = LayerMask.LayerToName(other.gameObject.layer);
 
-        if(other.transform.tag == "Glass" || other.transform.tag == "Grass" || other.transform.tag == "Ice"
-            || other.transform.tag == "Magma" || other.transform.tag == "Rock")
+        if(this.transform.GetComponent<SpriteRenderer>().sprite != dead && (other.transform.tag == "Glass" || other.transform.tag == "Grass" || other.transform.tag == "Ice"
+            || other.transform.tag == "Magma" || other.transform.tag == "Rock"))
         {
-            // A hit from a tagged block breaks the pin even if it is already dead, adding 2000
-            // score each time.
+            // A hit from a tagged block breaks the pin once, for 2000; a pin already showing its
+            // dead sprite is breaking already.
             DestroyPin();
         }
 

@@ -41,14 +41,15 @@ public class Rock : MonoBehaviour
 	{
 		// The !isDead check binds only to the "GlowBall" test, because && is evaluated before ||;
 		// the other tags reach GoBall even while the rock is dead.
-		if(other.transform.CompareTag("NormalBall")||other.transform.CompareTag("Bullet")||other.transform.CompareTag("Granade") ||
-			other.transform.CompareTag("Poison") || other.transform.CompareTag("LightBall") || other.transform.CompareTag("GlowBall") && !isDead)
+		bool isGoBall = other.transform.CompareTag("NormalBall")||other.transform.CompareTag("Bullet")||other.transform.CompareTag("Granade") ||
+			other.transform.CompareTag("Poison") || other.transform.CompareTag("LightBall") || other.transform.CompareTag("GlowBall") && !isDead;
+		if(isGoBall)
 		{
 			GoBall(other.gameObject);
 		}
 
-		// A poison ball plays its explosion here and is not passed to DestroyBall by this branch,
-		// so it gets no DestroyBall call from the layer test below.
+		// GoBall has passed its ball to DestroyBall already, so the layer test below takes only
+		// the others; a poison ball plays its explosion here.
 		if(other.transform.CompareTag("Poison"))
 		{
 
@@ -65,7 +66,7 @@ public class Rock : MonoBehaviour
 			string layerHit = string.Empty;
 			layerHit =  LayerMask.LayerToName(other.transform.gameObject.layer);
 
-			if(layerHit == "BaseBall")
+			if(layerHit == "BaseBall" && !isGoBall)
 			{
 				DestroyBall(other.gameObject);
 			}
@@ -92,7 +93,6 @@ public class Rock : MonoBehaviour
 				isDamaged  = true;
 		
 				hitCounter++;
-				}
 
 				// Only the first cracking hit scores, plays the sound and starts the break
 				// animation; later hits raise hitCounter past 1 and skip this.
@@ -103,6 +103,7 @@ public class Rock : MonoBehaviour
 						transform.GetComponent<Animator>().enabled = true;
 						transform.GetComponent<Animator>().SetBool("isBroken", true);
 						StartCoroutine(Destroyself());
+				}
 				}
 		}
 

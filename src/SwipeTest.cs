@@ -89,5 +89,6 @@ public class SwipeTest : MonoBehaviour
 
         // The ball cannot be flicked again until isAllowSwype is set once more.
         hittedBall.transform.GetComponent<BaseBallBase>().isAllowSwype = false;
+        hittedBall = null;
     }
 }

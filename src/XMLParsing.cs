@@ -87,8 +87,7 @@ public class XMLParsing : MonoBehaviour {
     }
     string getPath()
     {
-        // No separator is inserted: fileName is appended directly to persistentDataPath.
-        return Application.persistentDataPath + fileName;
+        return Application.persistentDataPath + "/" + fileName;
     }
 
     /// <summary>

@@ -253,6 +253,7 @@ public class BallTests
         Assert.True(blocks[0] == null && blocks[2] == null);
         Assert.False(pins[1].GetComponent<SpriteRenderer>().enabled);
         Assert.Equal(1, GameManager.instance.totalPins);
+        Assert.Equal(new[] { pins[1] }, GameManager.instance.levelPins);   // the pin, not the grenade
         Assert.Equal(0f, Score(p));
     }
 
@@ -268,6 +269,11 @@ public class BallTests
         Assert.All(Pins(p, 5), pin => Assert.False(pin.GetComponent<SpriteRenderer>().enabled));
         Assert.Equal(0, GameManager.instance.totalPins);
         Assert.Equal(0f, Score(p));
+        // A second one, on the walls the boss raises: the hidden pins are not counted again.
+        Object.Instantiate(Player.Scene.Prefabs["LeftWall5"], Vector3.zero, Quaternion.identity);
+        Throw(p, ("EarthQuake", -3.9f, 2.6f, -0.5f, 0));
+        p.Run("wait 1");
+        Assert.Equal(0, GameManager.instance.totalPins);
     }
 
     [Fact]
@@ -280,6 +286,10 @@ public class BallTests
         Assert.Equal(10, blocks.Length);
         Assert.All(blocks, b => Assert.True(b != null && b.GetComponent<BoxCollider2D>().enabled));
         Assert.All(Pins(p, 6), pin => Assert.False(pin.GetComponent<SpriteRenderer>().enabled));
+        Assert.Equal(0, GameManager.instance.totalPins);
+        // Another: the pins are already down and hidden, and are not counted again.
+        Throw(p, ("Bullet", -3.7f, 2.2f, -0.005f, 0));
+        p.Run("wait 1");
         Assert.Equal(0, GameManager.instance.totalPins);
     }
 
@@ -323,6 +333,34 @@ public class BallTests
         Assert.Contains("sound street_light_on", o);
         Assert.Contains("sound street_light_off", o);
         Assert.True(p.Find("Game/DarkNight").activeSelf);
+    }
+
+    [Fact]
+    public void Pin_TwoBlocksAtOnce_BreakItOnce()
+    {
+        var p = Open(1);
+        // Two glass walls, above and below the left pin, let go so that both touch it in one step.
+        var bodies = new[] { 0.9f, -0.9f }.Select(dy => ((GameObject)Object.Instantiate(Player.Scene.Prefabs["LeftWall1"],
+            new Vector3(2.2f, -1.6f + dy, 0), Quaternion.identity)).transform.GetChild(0).GetChild(0)).ToArray();
+        p.Run("wait 0.02");
+        Physics2D.gravity = Vector2.zero;
+        foreach (var body in bodies) body.rigidbody2D.isKinematic = false;
+        p.Run("wait 1.1");
+        Assert.Equal(2000f, Score(p));
+        Assert.Equal(1, GameManager.instance.totalPins);
+        Assert.Single(GameManager.instance.levelPins);
+    }
+
+    [Fact]
+    public void Rock_TheBallThatFindsNoPinsLeft_TalliesTheWinOnce()
+    {
+        var p = Open(2);
+        Throw(p, ("NormalBall", -0.8f, 1, 0, 0.5f), ("NormalBall", 0.8f, 1, 0, 0.5f));   // both pins down; no check yet
+        p.Run("wait 1.1");
+        Assert.Equal(0, GameManager.instance.totalPins);
+        Throw(p, ("NormalBall", 3.9f, 3.6f, 0.5f, 0));
+        for (int i = 0; i < 150 && p.Screens != "screens: Game LevelComplete"; i++) p.Run("wait 0.1");
+        Assert.Equal(4600f + 5 * 10000, Score(p));                  // 500 a step up to the target, once
     }
 
     // ---------------------------------------------------------------- helpers

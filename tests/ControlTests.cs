@@ -198,6 +198,19 @@ public class ControlTests
             .Select(g => g.transform.position).Select(v => $"{v.x},{v.y}").OrderBy(s => s));
         Assert.Equal("-3,-1 -3,0 3,-1 3,0", At("Glass"));
         Assert.Equal("-3,1 3,1", At("Pin"));
+
+        // A level file in the data folder takes the place of the bundled one.
+        System.IO.Directory.CreateDirectory(Application.persistentDataPath);
+        try
+        {
+            System.IO.File.WriteAllText(System.IO.Path.Combine(Application.persistentDataPath, "Level1"),
+                "<Blocks><block><name>Glass</name><X>2</X><Y>-2</Y></block></Blocks>");
+            p = new Play(tools: true);
+            p.Run("wait 0.02");
+            Assert.Equal("2,-2", At("Glass"));
+            Assert.Equal("", At("Pin"));
+        }
+        finally { System.IO.Directory.Delete(Application.persistentDataPath, true); }
     }
 
     [Fact]

@@ -301,6 +301,15 @@ public class GameTests
     }
 
     [Fact]
+    public void CheckLevel_PinsCountedBelowZero_NoBallsLeft_IsAWin()
+    {
+        var p = Open();
+        (GM.totalBalls, GM.totalPins) = (0, -1);
+        BaseBallGenerator.instance.CheckLevel();
+        Until(p, () => p.Screens == "screens: Game LevelComplete");
+    }
+
+    [Fact]
     public void Continue_Chapter6_NineLeadsToTen_PastTenToChapterSelect()
     {
         var p = Open(6, 9);
