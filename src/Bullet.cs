@@ -102,9 +102,10 @@ public class Bullet : BaseBallBase {
     private void DestroyAllPins() {
         GameObject[] pins = GameObject.FindGameObjectsWithTag("Pin");
         foreach (GameObject pin in pins) {
-            // One coroutine per pin; all pins tagged "Pin" are hit, boss pins included if they
-            // carry that tag.
-            StartCoroutine(DestryoyPin(pin));
+            // One coroutine per pin tagged "Pin"; the boss is left to its own hits.
+            if (pin.GetComponent<BossPin>() == null) {
+                StartCoroutine(DestryoyPin(pin));
+            }
         }      
     }
 

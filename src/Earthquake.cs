@@ -103,7 +103,10 @@ public class Earthquake : MonoBehaviour {
     private void DestroyAllPins() {
         GameObject[] pins = GameObject.FindGameObjectsWithTag("Pin");
         foreach (GameObject pin in pins) {
-            StartCoroutine(DestryoyPin(pin));
+            // The boss is left to its own hits.
+            if (pin.GetComponent<BossPin>() == null) {
+                StartCoroutine(DestryoyPin(pin));
+            }
         }      
     }
 

@@ -336,6 +336,17 @@ public class BallTests
     }
 
     [Fact]
+    public void BulletAndEarthQuake_InBossPlay_LeaveTheBoss()
+    {
+        var p = Open(1, 15);
+        Throw(p, ("Bullet", -3.9f, 2.6f, -0.005f, 0), ("EarthQuake", 3.9f, 2.6f, 0.005f, 0));
+        p.Run("wait 1");
+        Assert.False(p.Find("BossLevel1(Clone)/Middle/Pin").GetComponent<SpriteRenderer>().enabled);
+        var boss = p.Find("BossLevel1(Clone)/BossPin");
+        Assert.True(boss.GetComponent<SpriteRenderer>().enabled && boss.GetComponent<BoxCollider2D>().enabled);
+    }
+
+    [Fact]
     public void Pin_TwoBlocksAtOnce_BreakItOnce()
     {
         var p = Open(1);
