@@ -43,13 +43,12 @@ public class RopeSystem : MonoBehaviour {
         }
         if (Input.GetMouseButtonDown(0) && c.isBallFired)
         {
-            Vector3 press = Camera.main.ScreenToWorldPoint(Input.mousePosition);
-            // A press at or below world y -2.65 starts no rope, and leaves the last rope's start.
-            if (press.y <= -2.65)
+            start = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+            // A press at or below world y -2.65 starts no rope.
+            if (start.y <= -2.65)
             {
                 return;
             }
-            start = press;
             start.z = 0;
             
             // Only one rope exists at a time. The previous rope is destroyed before the new one
