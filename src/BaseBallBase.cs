@@ -57,19 +57,19 @@ public class BaseBallBase : MonoBehaviour {
             // flying score.
             float scoreAmt = GameManager.instance.chapterScoreAmount;
             if (tag == "Glass") {
-                scoreAmt += 400f;
+                scoreAmt += Constants.GLASS_POINT;
             } else if (tag == "Rock") {
-                scoreAmt += 600f;
+                scoreAmt += Constants.ROCK_POINT;
             } else if (tag == "Grass") {
-                scoreAmt += 400f;
+                scoreAmt += Constants.GRASS_POINT;
             } else if (tag == "Ice") {
-                scoreAmt += 400f;
+                scoreAmt += Constants.ICE_POINT;
             } else if (tag == "Magma") {
-                scoreAmt += 600f;
+                scoreAmt += Constants.MAGMA_POINT;
             } else if (tag == "Pin") {
-                scoreAmt += 2000f;
+                scoreAmt += Constants.PIN_POINT;
             } else if (tag == "BossPin") {
-                scoreAmt += 5000f;
+                scoreAmt += Constants.BOSS_PIN_POINT;
             }
             GameManager.instance.chapterScoreAmount = scoreAmt;
             // Keeps the on-screen score text in step with the stored total.
@@ -85,19 +85,19 @@ public class BaseBallBase : MonoBehaviour {
         GameObject f = (GameObject)Instantiate(flyingScore, position, Quaternion.identity);
         f.transform.parent = GameManager.instance.currentLevelClone.transform;
         if (tag == "Glass") {
-            f.GetComponent<tk2dTextMesh>().text = 400f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.GLASS_POINT.ToString();
         } else if (tag == "Rock") {
-            f.GetComponent<tk2dTextMesh>().text = 600f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.ROCK_POINT.ToString();
         } else if (tag == "Grass") {
-            f.GetComponent<tk2dTextMesh>().text = 400f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.GRASS_POINT.ToString();
         } else if (tag == "Ice") {
-            f.GetComponent<tk2dTextMesh>().text = 400f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.ICE_POINT.ToString();
         } else if (tag == "Magma") {
-            f.GetComponent<tk2dTextMesh>().text = 600f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.MAGMA_POINT.ToString();
         } else if (tag == "Pin") {
-            f.GetComponent<tk2dTextMesh>().text = 2000f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.PIN_POINT.ToString();
         } else if (tag == "BossPin") {
-            f.GetComponent<tk2dTextMesh>().text = 5000f.ToString();
+            f.GetComponent<tk2dTextMesh>().text = Constants.BOSS_PIN_POINT.ToString();
         } else {
             // Unknown tags show "0", matching the zero points added in AddScore.
             f.GetComponent<tk2dTextMesh>().text = "0";

@@ -184,7 +184,7 @@ public class BaseBallGenerator : MonoBehaviour {
 	{	
 		// Each unused ball adds 10000, e.g. 2 balls left on a chapter score of 3000 gives a target
 		// of 23000.
-		float totalScoreAmont 				= GameManager.instance.chapterScoreAmount + GameManager.instance.totalBalls * 10000f;
+		float totalScoreAmont 				= GameManager.instance.chapterScoreAmount + GameManager.instance.totalBalls * Constants.REMAINING_BALL_POINT;
 		
 		canon.GetComponent<Animator>().SetBool("isDead",true);
 		GameManager.instance.isgameOver 	= true;

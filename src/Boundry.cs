@@ -99,7 +99,7 @@ public class Boundry : MonoBehaviour {
 
 	private IEnumerator GenerateNextBall()
 	{
-		yield return new WaitForSeconds(4);
+		yield return new WaitForSeconds(Constants.NEXT_BALL_WAIT_TIME);
 		BaseBallGenerator.instance.CheckLevel();
 	}
 }

@@ -30,7 +30,7 @@ public class ChapterPreviousButton : MonoBehaviour
 			// One page is 11 units right, clamped to [-65, 0]. For example, -5 moves to 0.
 			myLocation.x += 11.0f;
 
-			myLocation.x = Mathf.Clamp (myLocation.x, -65f, 0f);
+			myLocation.x = Mathf.Clamp (myLocation.x, Constants.CHAPTER_SELECT_X_LIMIT, 0f);
 
 			iTween.MoveTo(chapterSelectPanel, myLocation, 0.5f);
 			// Taps are ignored for 0.7 s, which outlasts the 0.5 s tween.

@@ -19,7 +19,7 @@ public class Glass : MonoBehaviour
     {
         // destroy_factor is the per-axis speed a ball must exceed to shatter the glass. Chapter 6
         // raises it to 0.2, so a ball at (0.1, 0) breaks glass elsewhere but not there.
-        destroy_factor = 0.01f;
+        destroy_factor = Constants.BLOCK_DESTRUCTION_FACTOR;
         if (GameManager.instance.currentChapterId == 6)
         {
             destroy_factor = 0.2f;
@@ -200,7 +200,7 @@ public class Glass : MonoBehaviour
     {
         // This waits 4 s so break animations and delayed Destroy calls (up to 1.2 s) finish before
         // the level is checked. Each DestroyBall call schedules its own check.
-        yield return new WaitForSeconds(4f);
+        yield return new WaitForSeconds(Constants.NEXT_BALL_WAIT_TIME);
         BaseBallGenerator.instance.CheckLevel();
     }
 }

@@ -87,8 +87,8 @@ public class Grass : MonoBehaviour
             transform.parent.rigidbody2D.fixedAngle = false;
         }
 
-        if (Mathf.Abs(other.transform.rigidbody2D.velocity.x) > 0.01f ||
-            Mathf.Abs(other.transform.rigidbody2D.velocity.y) > 0.01f)
+        if (Mathf.Abs(other.transform.rigidbody2D.velocity.x) > Constants.BLOCK_DESTRUCTION_FACTOR ||
+            Mathf.Abs(other.transform.rigidbody2D.velocity.y) > Constants.BLOCK_DESTRUCTION_FACTOR)
         {
             PlaySound();
 
@@ -172,7 +172,7 @@ public class Grass : MonoBehaviour
 
     IEnumerator GenerateNextBall()
     {
-        yield return new WaitForSeconds(4f);
+        yield return new WaitForSeconds(Constants.NEXT_BALL_WAIT_TIME);
         BaseBallGenerator.instance.CheckLevel();
     }
 }

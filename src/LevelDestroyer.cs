@@ -219,9 +219,9 @@ public class LevelDestroyer : MonoBehaviour {
     private void FlyScore() {
         GameObject f = (GameObject)Instantiate(flyingScore, transform.position, Quaternion.identity);
         f.transform.parent = GameManager.instance.currentLevelClone.transform;
-        f.GetComponent<tk2dTextMesh>().text = 25000f.ToString();       
+        f.GetComponent<tk2dTextMesh>().text = Constants.IAP_BALL_LEVEL_DESTROY.ToString();       
         // The score text is refreshed straight after the stored total changes.
-        GameManager.instance.chapterScoreAmount += 25000f;
+        GameManager.instance.chapterScoreAmount += Constants.IAP_BALL_LEVEL_DESTROY;
         GameManager.instance.chapterScore.text = GameManager.instance.chapterScoreAmount.ToString();
     }
 

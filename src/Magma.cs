@@ -107,8 +107,8 @@ public class Magma : MonoBehaviour
 
         // Hits at 0.01 or slower on both axes still remove the ball but leave the counter
         // unchanged.
-        if (Mathf.Abs(other.transform.rigidbody2D.velocity.x) > 0.01f ||
-            Mathf.Abs(other.transform.rigidbody2D.velocity.y) > 0.01f)
+        if (Mathf.Abs(other.transform.rigidbody2D.velocity.x) > Constants.BLOCK_DESTRUCTION_FACTOR ||
+            Mathf.Abs(other.transform.rigidbody2D.velocity.y) > Constants.BLOCK_DESTRUCTION_FACTOR)
         {
             hitCounter++;
             if (hitCounter == 1)
@@ -174,7 +174,7 @@ public class Magma : MonoBehaviour
 
     IEnumerator GenerateNextBall()
     {
-        yield return new WaitForSeconds(4f);
+        yield return new WaitForSeconds(Constants.NEXT_BALL_WAIT_TIME);
         BaseBallGenerator.instance.CheckLevel();
     }
 }

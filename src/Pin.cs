@@ -100,7 +100,7 @@ public class Pin : MonoBehaviour
         GameManager.instance.isHittoGlass = true;
         isDead = true;
         float totalAMount = GameManager.instance.chapterScoreAmount;
-        totalAMount += 2000;
+        totalAMount += Constants.PIN_POINT;
         GameManager.instance.chapterScoreAmount = totalAMount;
         GameManager.instance.chapterScore.text =  totalAMount.ToString();
         this.transform.GetComponent<SpriteRenderer>().sprite = dead;

@@ -84,7 +84,7 @@ public class Rock : MonoBehaviour
 		DestroyBall (other.gameObject);
 		// A ball touching with a velocity of 0.01 or less on both axes still gets destroyed but
 		// does not crack the rock.
-		if (Mathf.Abs (other.transform.rigidbody2D.velocity.x) > 0.01f || Mathf.Abs (other.transform.rigidbody2D.velocity.y) > 0.01f)
+		if (Mathf.Abs (other.transform.rigidbody2D.velocity.x) > Constants.BLOCK_DESTRUCTION_FACTOR || Mathf.Abs (other.transform.rigidbody2D.velocity.y) > Constants.BLOCK_DESTRUCTION_FACTOR)
 		{
 				transform.parent.rigidbody2D.isKinematic = false;
 				transform.parent.rigidbody2D.fixedAngle = false;
@@ -186,7 +186,7 @@ public class Rock : MonoBehaviour
 	{
 		// The next ball is requested 4 s after the hit, after the 1.2 s delayed destroys have
 		// finished.
-		yield return new WaitForSeconds (4.0f);
+		yield return new WaitForSeconds (Constants.NEXT_BALL_WAIT_TIME);
 		BaseBallGenerator.instance.CheckLevel ();
 		if (hitCounter == 1)
 		{

@@ -233,7 +233,7 @@ public class UIManager : MonoBehaviour
         // Each new chapter moves the chapter select view by 13 units, down to -65 after five
         // steps, so chapter 6 is the last position.
         chapterYpos -= 13.0f;
-        chapterYpos = Mathf.Clamp(chapterYpos, -65, 0.0f);
+        chapterYpos = Mathf.Clamp(chapterYpos, Constants.CHAPTER_SELECT_X_LIMIT, 0.0f);
         PlayerPrefs.SetFloat("ChapterPosition", chapterYpos);
         AudioManager.instance.StopAll();
         chapterSelctScene.SetActive(true);
