@@ -104,13 +104,13 @@ public class Bullet : BaseBallBase {
         foreach (GameObject pin in pins) {
             // One coroutine per pin tagged "Pin"; the boss is left to its own hits.
             if (pin.GetComponent<BossPin>() == null) {
-                StartCoroutine(DestryoyPin(pin));
+                StartCoroutine(DestroyPin(pin));
             }
         }      
     }
 
     //-----------------------------------------------------------------------------------------
-    private IEnumerator DestryoyPin(GameObject pin) {
+    private IEnumerator DestroyPin(GameObject pin) {
         yield return new WaitForSeconds(0.4f);
         // A pin already hidden was counted when it fell.
         bool isHidden = !pin.transform.GetComponent<BoxCollider2D>().enabled;

@@ -105,13 +105,13 @@ public class Earthquake : MonoBehaviour {
         foreach (GameObject pin in pins) {
             // The boss is left to its own hits.
             if (pin.GetComponent<BossPin>() == null) {
-                StartCoroutine(DestryoyPin(pin));
+                StartCoroutine(DestroyPin(pin));
             }
         }      
     }
 
     //-----------------------------------------------------------------------------------------
-    private IEnumerator DestryoyPin(GameObject pin) {
+    private IEnumerator DestroyPin(GameObject pin) {
         // Hides and disables each pin after 0.4 s instead of destroying it.
         yield return new WaitForSeconds(0.4f);
         // A pin already hidden was counted when it fell.

@@ -24,10 +24,10 @@ public class LevelSelectScene : MonoBehaviour {
 
 		// The background follows the saved CurrentChapter, not currentChapterId; it is 1-based, so
 		// chapterBG[0] is chapter 1.
-		int currentLevel = PlayerPrefs.GetInt ("CurrentChapter");
-		currentLevel -= 1;
+		int chapterIndex = PlayerPrefs.GetInt ("CurrentChapter");
+		chapterIndex -= 1;
 		for (int i = 0; i < chapterBG.Length; i++) {
-			if (i == currentLevel) {
+			if (i == chapterIndex) {
 				chapterBG [i].SetActive (true);
 			}
 			else

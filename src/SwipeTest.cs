@@ -27,7 +27,7 @@ public class SwipeTest : MonoBehaviour
     {
         if (Input.GetMouseButtonDown(0))
         {
-            GetInintialPosition();
+            GetInitialPosition();
         }
 
         if (Input.GetMouseButton(0))
@@ -45,16 +45,16 @@ public class SwipeTest : MonoBehaviour
     }
 
 
-    void GetInintialPosition()
+    void GetInitialPosition()
     {
         startPosition = Camera.main.ScreenToWorldPoint(Input.mousePosition);
     }
 
     void CheckSwipe()
     {
-        Vector3 fawtPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+        Vector3 mouseWorldPos = Camera.main.ScreenToWorldPoint(Input.mousePosition);
         // A zero-direction raycast returns the collider under the point.
-        RaycastHit2D hit = Physics2D.Raycast(fawtPos, Vector3.zero);
+        RaycastHit2D hit = Physics2D.Raycast(mouseWorldPos, Vector3.zero);
         string layerHit = string.Empty;
         if (hit)
         {

@@ -229,12 +229,12 @@ public class UIManager : MonoBehaviour
         tempCurrentChapter = Mathf.Clamp(tempCurrentChapter, 1, 6);
         PlayerPrefs.SetInt("CurrentChapter", tempCurrentChapter);
 
-        float chapterYpos = PlayerPrefs.GetFloat("ChapterPosition");
+        float chapterXpos = PlayerPrefs.GetFloat("ChapterPosition");
         // Each new chapter moves the chapter select view by 13 units, down to -65 after five
         // steps, so chapter 6 is the last position.
-        chapterYpos -= 13.0f;
-        chapterYpos = Mathf.Clamp(chapterYpos, Constants.CHAPTER_SELECT_X_LIMIT, 0.0f);
-        PlayerPrefs.SetFloat("ChapterPosition", chapterYpos);
+        chapterXpos -= 13.0f;
+        chapterXpos = Mathf.Clamp(chapterXpos, Constants.CHAPTER_SELECT_X_LIMIT, 0.0f);
+        PlayerPrefs.SetFloat("ChapterPosition", chapterXpos);
         AudioManager.instance.StopAll();
         chapterSelctScene.SetActive(true);
     }
