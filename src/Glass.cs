@@ -92,8 +92,7 @@ public class Glass : MonoBehaviour
         }
         else
         {
-            string layerName = string.Empty;
-            layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
+            string layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
             if (layerName == "BaseBall")
             {
                 DestroyBall(other.gameObject);

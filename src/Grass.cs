@@ -62,8 +62,7 @@ public class Grass : MonoBehaviour
         }
         else
         {
-            string layerName = string.Empty;
-            layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
+            string layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
             if (layerName == "BaseBall")
             {
                 DestroyBall(other.gameObject);

@@ -78,8 +78,7 @@ public class Ice : MonoBehaviour
         }
         else
         {
-            string layerName = string.Empty;
-            layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
+            string layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
             if (layerName == "BaseBall")
             {
                 DestroyBall(other.gameObject);

@@ -90,8 +90,7 @@ public class Magma : MonoBehaviour
         }
         else
         {
-            string layerName = string.Empty;
-            layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
+            string layerName = LayerMask.LayerToName(other.transform.gameObject.layer);
             if (layerName == "BaseBall")
             {
                 DestroyBall(other.gameObject);

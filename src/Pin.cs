@@ -99,10 +99,8 @@ public class Pin : MonoBehaviour
     {
         GameManager.instance.isHittoGlass = true;
         isDead = true;
-        float totalAMount = GameManager.instance.chapterScoreAmount;
-        totalAMount += Constants.PIN_POINT;
-        GameManager.instance.chapterScoreAmount = totalAMount;
-        GameManager.instance.chapterScore.text =  totalAMount.ToString();
+        GameManager.instance.chapterScoreAmount += Constants.PIN_POINT;
+        GameManager.instance.chapterScore.text =  GameManager.instance.chapterScoreAmount.ToString();
         this.transform.GetComponent<SpriteRenderer>().sprite = dead;
         // Passing "NormalBall" means totalPins drops unless this is boss gameplay.
         StartCoroutine(DestroySelf("NormalBall"));

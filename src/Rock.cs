@@ -63,8 +63,7 @@ public class Rock : MonoBehaviour
 		}
 		else
 		{
-			string layerHit = string.Empty;
-			layerHit =  LayerMask.LayerToName(other.transform.gameObject.layer);
+			string layerHit = LayerMask.LayerToName(other.transform.gameObject.layer);
 
 			if(layerHit == "BaseBall" && !isGoBall)
 			{
@@ -163,10 +162,9 @@ public class Rock : MonoBehaviour
 
 			other.rigidbody2D.isKinematic = true;
 
-			RaycastHit2D[] hits;
 			// Every object tagged "Rock" within a radius of 1.0 around this rock is also scheduled
 			// for destruction, not just this one.
-			hits = Physics2D.CircleCastAll(transform.position,1.0f,Vector2.up);
+			RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position,1.0f,Vector2.up);
 			
 			foreach(RaycastHit2D h in hits)
 			{

@@ -59,26 +59,20 @@ public class Rope : MonoBehaviour
 		start.z = -1.0f;
 		end.z = -1.0f;
 
-		float mx = (start.x + end.x) / 2.0f;
-		float my = (start.y + end.y) / 2.0f;
-		m.x = mx;
-		m.y = my;
+		m.x = (start.x + end.x) / 2.0f;
+		m.y = (start.y + end.y) / 2.0f;
 		m.z = -1.0f;
 
 		transform.position = m;
 
 		Vector3 l = m;
-		float lx = (start.x + m.x) / 2.0f;
-		float ly = (start.y + m.y) / 2.0f;
-		l.x = lx;
-		l.y = ly;
+		l.x = (start.x + m.x) / 2.0f;
+		l.y = (start.y + m.y) / 2.0f;
 		l.z = -1.0f;
 
 		Vector3 r = m;
-		float rx = (end.x + m.x) / 2.0f;
-		float ry = (end.y + m.y) / 2.0f;
-		r.x = rx;
-		r.y = ry;
+		r.x = (end.x + m.x) / 2.0f;
+		r.y = (end.y + m.y) / 2.0f;
 		r.z = -1.0f;
 		
 		line.SetPosition (0, start);
@@ -104,8 +98,6 @@ public class Rope : MonoBehaviour
 
 		Vector3 dif = end - start;
 		float rotation = Mathf.Atan2(dif.y, dif.x) * Mathf.Rad2Deg;
-		Quaternion q = Quaternion.AngleAxis (rotation, Vector3.forward);
-
-		transform.rotation = q;
+		transform.rotation = Quaternion.AngleAxis (rotation, Vector3.forward);
 	}
 }

@@ -36,16 +36,13 @@ public class SpawnChar : MonoBehaviour
 
         float worldScreenHeight = (float)(theCamera.orthographicSize * 2.0);
         float worldScreenWidth = worldScreenHeight / Screen.height * Screen.width;
-        int temp = 0;
-        if (fitToScreenWidth != temp)
+        if (fitToScreenWidth != 0)
         {
-            Vector2 tempScale = new Vector2(worldScreenWidth / width / fitToScreenWidth, theSprite.transform.localScale.y);
-            theSprite.transform.localScale = tempScale;
+            theSprite.transform.localScale = new Vector2(worldScreenWidth / width / fitToScreenWidth, theSprite.transform.localScale.y);
         }
-        if (fitToScreenHeight != temp)
+        if (fitToScreenHeight != 0)
         {
-            Vector2 tempScale = new Vector2(theSprite.transform.localScale.x, worldScreenHeight / height / fitToScreenHeight);
-            theSprite.transform.localScale = tempScale;
+            theSprite.transform.localScale = new Vector2(theSprite.transform.localScale.x, worldScreenHeight / height / fitToScreenHeight);
         }
     }
 }

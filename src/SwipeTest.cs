@@ -83,7 +83,7 @@ public class SwipeTest : MonoBehaviour
         direction.Normalize();
 
         // The force magnitude is 375 × 1.2 × 1.8 = 810, whatever the drag length.
-        hittedBall.rigidbody2D.AddForce((Vector2)(-direction * 375f * 1.2f * 1.8f));
+        hittedBall.rigidbody2D.AddForce(-direction * 375f * 1.2f * 1.8f);
 
 
 
