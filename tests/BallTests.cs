@@ -2,13 +2,13 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Special balls, blocks, boss, ropes and the ambient jobs (J17, J18, J20, J28) and the rules under them.</summary>
+/// <summary>Special balls, blocks, the boss, ropes and the night lights, and the rules under them.</summary>
 public class BallTests
 {
     // ---------------------------------------------------------------- the jobs
 
     [Fact]
-    public void J17_SpecialBalls_BulletClearsWallsAndPins_LevelWon()
+    public void SpecialBalls_BulletClearsWallsAndPins_LevelWon()
     {
         var p = Open(1);
         BaseBallGenerator.instance.baseBalls[0] = Player.Scene.Prefabs["Bullet"];
@@ -22,7 +22,7 @@ public class BallTests
     }
 
     [Fact]
-    public void J18_Boss_HitsOf5000_WallsAndTeleport_PinRevived_DeathWins()
+    public void Boss_HitsOf5000_WallsAndTeleport_PinRevived_DeathWins()
     {
         var p = Open(1, 15);
         const string lvl = "BossLevel1(Clone)/";
@@ -70,7 +70,7 @@ public class BallTests
     }
 
     [Fact]
-    public void J20_Ropes_DrawnAfterFiring_ReplacedBentAndRemoved()
+    public void Ropes_DrawnAfterFiring_ReplacedBentAndRemoved()
     {
         var p = Open(1);
         p.Run("press 0.8 1", "release", "wait 0.26", "press -4 0", "move -2 0");
@@ -98,7 +98,7 @@ public class BallTests
     }
 
     [Fact]
-    public void J28_Ambient_Chapter6LightsCycle_LampOnAtShotOffAtReload()
+    public void Ambient_Chapter6LightsCycle_LampOnAtShotOffAtReload()
     {
         var p = Open(6);
         BaseBallGenerator.instance.baseBalls[0] = Player.Scene.Prefabs["NormalBall"];

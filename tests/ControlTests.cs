@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Batting, the back key, zooms, screen fitting and the tools scene (J16, J22-J27).</summary>
+/// <summary>Batting, the back key, zooms, screen fitting and the tools scene.</summary>
 public class ControlTests
 {
     const string Ball = "Level1(Clone)/NormalBall(Clone)";
@@ -38,7 +38,7 @@ public class ControlTests
     static float Size => Camera.main.orthographicSize;
 
     [Fact]
-    public void J16_Batting_SwipeStrikesFlyingBallOnce()
+    public void Batting_SwipeStrikesFlyingBallOnce()
     {
         var (p, ball) = BallInFlight();
         Assert.True(ball.velocity.x < -8);
@@ -54,7 +54,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J16_Batting_SwipeMissingBall_StrikesNothing()
+    public void Batting_SwipeMissingBall_StrikesNothing()
     {
         var (p, ball) = BallInFlight();
         var lines = p.Run("move 5 0", "move 6 1", "release");
@@ -64,7 +64,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J22_BackKey_GameToLevelSelectToMenuThenQuits()
+    public void BackKey_GameToLevelSelectToMenuThenQuits()
     {
         var p = InLevel("wait 0.1");
         Assert.Equal("screens: LevelSelect", p.Run("key escape").Last());
@@ -74,7 +74,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J22_BackKey_OnPlayBall_ChangesNothing()
+    public void BackKey_OnPlayBall_ChangesNothing()
     {
         var p = new Play();
         p.Run("tap Menu/Start", "key escape");
@@ -83,7 +83,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J23_DoubleClick_FreezesAndZoomsOutTo10_ThenBackTo5()
+    public void DoubleClick_FreezesAndZoomsOutTo10_ThenBackTo5()
     {
         var p = InLevel("wait 0.1");
         p.Run("press 0 0", "release", "press 0 0", "release", "wait 0.2");
@@ -105,7 +105,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J23_DoubleClick_PressesTooFarApart_DoNothing()
+    public void DoubleClick_PressesTooFarApart_DoNothing()
     {
         var p = InLevel("wait 0.1");
         p.Run("press 0 0", "release", "wait 0.3", "press 0 0", "release", "wait 0.5");
@@ -114,7 +114,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J24_PinchZoom_SpreadSmallerPinchLarger_DoubleTapRestores()
+    public void PinchZoom_SpreadSmallerPinchLarger_DoubleTapRestores()
     {
         var p = new Play();
         p.Run("touch began -1 0 1 0", "touch moved -2 0 2 0");
@@ -130,7 +130,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J25_ScreenFitting_StretchersViewportAndGridAnchor()
+    public void ScreenFitting_StretchersViewportAndGridAnchor()
     {
         var p = new Play();
         p.Run("wait 0.02");
@@ -159,7 +159,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J25_PauseButton_RectScaledFrom1024x768()
+    public void PauseButton_RectScaledFrom1024x768()
     {
         var p = InLevel("wait 0.1");
         // Pixel (101, 141 from the top): inside the unscaled rect (50, 50, 75, 100), outside the
@@ -182,7 +182,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J26_SwipeDetectors_PrintDirections()
+    public void SwipeDetectors_PrintDirections()
     {
         var p = new Play(tools: true);
         Assert.Equal(new[] { "right" }, Said(p.Run("press 0 0", "move 2 0", "release")));
@@ -190,7 +190,7 @@ public class ControlTests
     }
 
     [Fact]
-    public void J27_ToolsLevel_GlassAndPinsFromLevel1Xml()
+    public void ToolsLevel_GlassAndPinsFromLevel1Xml()
     {
         var p = new Play(tools: true);
         p.Run("wait 0.02");

@@ -4,7 +4,7 @@ using Player;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game screen's jobs (J10-J15, J19, J21) and the rules they rest on.</summary>
+/// <summary>The game screen's jobs and the rules they rest on.</summary>
 public class GameTests
 {
     // Where to press: a pin each side; straight up, between the pins (downs one a shot, clear of the blocks);
@@ -86,7 +86,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J10_PlayLevel_LoadsReloadsTurnsTheCannonAndFiresAlongIt()
+    public void PlayLevel_LoadsReloadsTurnsTheCannonAndFiresAlongIt()
     {
         var p = new Play();
         p.Run("tap Menu/Start", "tap PlayBall/Start", "tap ChapterSelect/Board/Chapters/Chapter1/1", "wait 1",
@@ -119,7 +119,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J11_Hits_PinAndGlassScore_TheBoundaryKillsTheBallAndTheNextReloads()
+    public void Hits_PinAndGlassScore_TheBoundaryKillsTheBallAndTheNextReloads()
     {
         var p = Open();
         p.Run("press " + AtLeftPin, "release", "wait 0.4");
@@ -148,7 +148,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J12_Win_TalliesBallsLeft_ShowsStars_SavesHighScoreAndLevelStatuses()
+    public void Win_TalliesBallsLeft_ShowsStars_SavesHighScoreAndLevelStatuses()
     {
         var p = Open();
         Fire(p, AtLeftPin);
@@ -165,7 +165,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J13_Fail_ShowsLevelFail_RetryPlaysAgain_ExitGoesToLevelSelect()
+    public void Fail_ShowsLevelFail_RetryPlaysAgain_ExitGoesToLevelSelect()
     {
         var p = Open();
         for (int i = 0; i < 5; i++) Fire(p, Away);
@@ -181,7 +181,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J14_AfterWin_ExitRetryContinue_PastTheLastLevelToTheNextChapter()
+    public void AfterWin_ExitRetryContinue_PastTheLastLevelToTheNextChapter()
     {
         var p = Open(1, 14);
         Win(p);
@@ -209,7 +209,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J15_Pause_StopsTime_ResumeStoreAndBack_RetryExit()
+    public void Pause_StopsTime_ResumeStoreAndBack_RetryExit()
     {
         var p = Open();
         p.Run("press " + AtLeftPin, "release", "wait 0.3");          // two presses within 0.25 s would zoom
@@ -241,7 +241,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J19_Dugout_SlidesDownAndUp_ABoughtBallBecomesTheNextShot()
+    public void Dugout_SlidesDownAndUp_ABoughtBallBecomesTheNextShot()
     {
         var p = new Play();
         p.Run("tap Menu/Store", "tap Store/Items/EarthQuakeBall");
@@ -265,7 +265,7 @@ public class GameTests
     }
 
     [Fact]
-    public void J21_Restart_WithABallInFlight_ReloadsOnceAndTheLevelEndsWithItsBalls()
+    public void Restart_WithABallInFlight_ReloadsOnceAndTheLevelEndsWithItsBalls()
     {
         var p = Open();
         Fire(p, AtLeftPin);

@@ -17,7 +17,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J1_MenuStart_OpensPlayBall_SoundOnFirstRun()
+    public void MenuStart_OpensPlayBall_SoundOnFirstRun()
     {
         var p = new Play();
         var outLines = p.Run("tap Menu/Start");
@@ -28,7 +28,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J2_SoundToggle_PausesThenPlaysMenuMusic_SpriteFollows()
+    public void SoundToggle_PausesThenPlaysMenuMusic_SpriteFollows()
     {
         var p = new Play();
         var music = AudioManager.instance.menubgSound;
@@ -43,7 +43,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J3_PlayBall_OpensChapterSelect()
+    public void PlayBall_OpensChapterSelect()
     {
         var p = new Play();
         p.Run("tap Menu/Start");
@@ -52,7 +52,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J4_ChapterProgress_HighScores_Doors_Stars()
+    public void ChapterProgress_HighScores_Doors_Stars()
     {
         var p = new Play();
         PlayerPrefs.SetFloat("ChapterHighScore3", 12000f);
@@ -69,7 +69,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J5_ChapterPaging_ButtonPagesStay_TapsIgnoredInTheTween_DragPages_ShownPageKept()
+    public void ChapterPaging_ButtonPagesStay_TapsIgnoredInTheTween_DragPages_ShownPageKept()
     {
         var p = new Play();
         p.Run(ToChapters);
@@ -90,7 +90,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J6_ChapterStart_OpensLevelSelect_BackToPlayBall()
+    public void ChapterStart_OpensLevelSelect_BackToPlayBall()
     {
         var p = new Play();
         p.Run(ToChapters);
@@ -103,7 +103,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J7_LevelSelect_GridAndLocks_LockedDoesNothing_Level1OpensGame()
+    public void LevelSelect_GridAndLocks_LockedDoesNothing_Level1OpensGame()
     {
         var p = new Play();
         p.Run(ToChapters);
@@ -127,7 +127,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J8_Tutorial_IntroPictures_PagesAndExitsToChapterSelect()
+    public void Tutorial_IntroPictures_PagesAndExitsToChapterSelect()
     {
         var p = new Play();
         p.Run(ToChapters);
@@ -145,7 +145,7 @@ public class MenuTests
     }
 
     [Fact]
-    public void J9_Store_RefusedPurchaseAddsNothing_PagerPages_ExitToPlayBall()
+    public void Store_RefusedPurchaseAddsNothing_PagerPages_ExitToPlayBall()
     {
         var p = new Play();
         p.Run("tap Menu/Store");
